@@ -13,7 +13,7 @@ namespace FENNEVEL
             DirectFlashApp* pCreated;
             try
             {
-                pCreated = (pApp != null) ? Module1.qs(pApp) : null;
+                pCreated = (pApp != null) ? Module1.ConstructFlashApp(pApp) : null;
             }
             catch
             {
@@ -30,7 +30,7 @@ namespace FENNEVEL
         public unsafe bool Startup()
         {
             if (null != m_pFlashApp)
-                return Module1.qr(m_pFlashApp);
+                return Module1.IsFlashAppActive(m_pFlashApp);
             return false;
         }
         public unsafe void Shutdown()
@@ -40,11 +40,11 @@ namespace FENNEVEL
                 // Movies are ended before the app is stopped and destroyed, because they run on
                 // the app.
                 _ShutdownMovies();
-                Module1.qq(m_pFlashApp);
+                Module1.RunFlashApp(m_pFlashApp);
                 DirectFlashApp* pApp = m_pFlashApp;
                 if (null != pApp)
                 {
-                    Module1.qp(pApp);
+                    Module1.DestructFlashApp(pApp);
                     Module1.delete((void*)pApp);
                     // Clearing the pointer makes a second Shutdown, or a later Startup, a harmless
                     // no-op.

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace FENNEVEL
 {
@@ -32,42 +33,42 @@ namespace FENNEVEL
         /// </summary>
         unsafe public uint GetType()
         {
-            return Module1.pe(m_pValue);
+            return Module1.GetValueType(m_pValue);
         }
 
         unsafe public bool isUndefined
         {
             get
             {
-                return Module1.pe(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_Undefined;
+                return Module1.GetValueType(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_Undefined;
             }
         }
         unsafe public bool isNull
         {
             get
             {
-                return Module1.pe(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_Null;
+                return Module1.GetValueType(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_Null;
             }
         }
         unsafe public bool isBool
         {
             get
             {
-                return Module1.pe(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_Bool;
+                return Module1.GetValueType(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_Bool;
             }
         }
         unsafe public bool isNumber
         {
             get
             {
-                return Module1.pe(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_NUMBER;
+                return Module1.GetValueType(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_NUMBER;
             }
         }
         unsafe public bool isString
         {
             get
             {
-                return Module1.pe(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_String;
+                return Module1.GetValueType(m_pValue) == (uint)FLASH_VALUE_TYPE.FVT_String;
             }
         }
 
@@ -80,14 +81,14 @@ namespace FENNEVEL
         {
             get
             {
-                return Module1.pd(m_pValue);
+                return Module1.GetValueBool(m_pValue);
             }
         }
         unsafe public double numberValue
         {
             get
             {
-                return Module1.pc(m_pValue);
+                return Module1.GetValueNumber(m_pValue);
             }
         }
         unsafe public string stringValue
@@ -96,7 +97,7 @@ namespace FENNEVEL
             {
                 // Copies the native characters into a managed string, so the result stays valid
                 // after the native value goes away.
-                return new string(Module1.pb(m_pValue));
+                return new string(Module1.GetValueString(m_pValue));
             }
         }
 
@@ -142,9 +143,9 @@ namespace FENNEVEL
         unsafe public void InitArgs(std.FlashArgumentList* arArgs)
         {
             uint iArg;
-            for (iArg = 0; iArg < Module1.ox(arArgs); ++iArg)
+            for (iArg = 0; iArg < Module1.GetArgumentCount(arArgs); ++iArg)
             {
-                SwfValue value = new SwfValue(Module1.oy(arArgs, iArg));
+                SwfValue value = new SwfValue(Module1.GetArgument(arArgs, iArg));
                 m_arArgs.Add(value);
             }
         }
@@ -172,12 +173,45 @@ namespace FENNEVEL
         public delegate bool __Delegate_PROC_SwfCallback(SwfCallbackEvent p0);
 
         /// <summary>
+        /// Plays the file to its end on the calling thread; 0 whether or not it opened.
+        /// </summary>
+        public unsafe int Run(string sSwfFile)
+        {
+            IntPtr szSwfFile = Marshal.StringToHGlobalAnsi(sSwfFile);
+            try
+            {
+                return Module1.PlayMovieFile(m_pMovie, (sbyte*)szSwfFile);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(szSwfFile);
+            }
+        }
+
+        /// <summary>
+        /// Opens the file for the engine, which starts it after runTimerDelay; false when it did not
+        /// open.
+        /// </summary>
+        public unsafe bool RunInit(string sSwfFile)
+        {
+            IntPtr szSwfFile = Marshal.StringToHGlobalAnsi(sSwfFile);
+            try
+            {
+                return Module1.OpenMovie((DirectFlash*)m_pMovie, 0, null, (sbyte*)szSwfFile);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(szSwfFile);
+            }
+        }
+
+        /// <summary>
         /// Advances the movie by one step; unlike RunEnd this does not guard against a null movie
         /// pointer.
         /// </summary>
         public unsafe bool RunOnce()
         {
-            return Module1.py((DirectFlash*)m_pMovie);
+            return Module1.PumpMovie((DirectFlash*)m_pMovie);
         }
 
         public unsafe void RunEnd()
@@ -186,7 +220,7 @@ namespace FENNEVEL
             pMovie = m_pMovie;
             if (pMovie != null)
             {
-                Module1.px((DirectFlash*)pMovie);
+                Module1.CloseMovie((DirectFlash*)pMovie);
             }
         }
 
@@ -201,15 +235,15 @@ namespace FENNEVEL
         }
 
         public uint movieID { get { return m_dwMovieID; } set { m_dwMovieID = value; } }
-        public unsafe int runTimerDelay { get { return (int)Module1.qc((DirectFlash*)m_pMovie); } set { Module1.qd((DirectFlash*)m_pMovie, (uint)value); } }
-        public unsafe bool autoFitSize { set { Module1.qh((DirectFlash*)m_pMovie, value); } }
-        public unsafe bool supportDropFile { set { Module1.qf((DirectFlash*)m_pMovie, value); } }
+        public unsafe int runTimerDelay { get { return (int)Module1.GetMovieId((DirectFlash*)m_pMovie); } set { Module1.SetMovieId((DirectFlash*)m_pMovie, (uint)value); } }
+        public unsafe bool autoFitSize { set { Module1.SetThirdFlag((DirectFlash*)m_pMovie, value); } }
+        public unsafe bool supportDropFile { set { Module1.SetFirstFlag((DirectFlash*)m_pMovie, value); } }
         /// <summary>
         /// ToInt32 throws on a 64-bit handle value too large for 32 bits, so this only works for
         /// handles that fit.
         /// </summary>
-        public unsafe IntPtr wndToAttached { set { Module1.qe((DirectFlash*)m_pMovie, value.ToInt32()); } }
-        public unsafe bool runFlashOnPaint { set { Module1.qg((DirectFlash*)m_pMovie, value); } }
+        public unsafe IntPtr wndToAttached { set { Module1.SetParentWindow((DirectFlash*)m_pMovie, (WindowHandle*)value.ToInt32()); } }
+        public unsafe bool runFlashOnPaint { set { Module1.SetSecondFlag((DirectFlash*)m_pMovie, value); } }
 
         public unsafe DirectFlashMovie* flashEntry { get { return m_pMovie; } }
 

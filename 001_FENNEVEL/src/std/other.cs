@@ -18,13 +18,13 @@ namespace std
         [SpecialName]
         public unsafe static void CopyValue(CppCopyable* param0, CppCopyable* param1)
         {
-            Module1.ph(param0, param1);
+            Module1.ConstructString(param0, param1);
         }
 
         [SpecialName]
         public unsafe static void DestroyValue(CppCopyable* param0)
         {
-            Module1.pi(param0);
+            Module1.DestroyString(param0);
         }
     }
 
@@ -36,7 +36,7 @@ namespace std
         [SpecialName]
         public unsafe static void AssignValue(CppAssignable* param0, CppAssignable* param1)
         {
-            Module1.pl(param0, param1);
+            Module1.AssignAssignable(param0, param1);
         }
     }
 
@@ -62,7 +62,7 @@ namespace std
         [SpecialName]
         public unsafe static void MoveValue(CppMovable* param0, CppMovable* param1)
         {
-            Module1.pm(param0, param1);
+            Module1.AssignMovable(param0, param1);
         }
     }
 }
