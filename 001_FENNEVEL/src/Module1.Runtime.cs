@@ -206,4 +206,38 @@ internal partial class Module1
         Module1.__onexitend_app_domain = (delegate*<void>*)Module1._encode_pointer(end + 1);
         return 1;
     }
+
+    /// <summary>
+    /// The movie's override of the engine's OnFlashCallback, as the engine calls it.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal unsafe delegate void FlashCallbackProc(FENNEVEL.DirectFlashMovie* movie, sbyte* szMethodName, std.FlashArgumentList* arArgs);
+
+    /// <summary>
+    /// Kept alive here for as long as the engine may call through the movie table.
+    /// </summary>
+    private static readonly unsafe FlashCallbackProc MovieCallback = Module1.DispatchSwfCallback;
+
+    /// <summary>
+    /// A movie's table of virtual functions; its one entry reaches DispatchSwfCallback.
+    /// </summary>
+    private static readonly IntPtr MovieTable = Module1.NewMovieTable();
+
+    private static IntPtr NewMovieTable()
+    {
+        IntPtr table = Marshal.AllocHGlobal(IntPtr.Size);
+        Marshal.WriteIntPtr(table, Marshal.GetFunctionPointerForDelegate(Module1.MovieCallback));
+        return table;
+    }
+
+    /// <summary>
+    /// Constructs a movie in place: the engine's base, then word 0 pointed at the movie's own
+    /// table, so that the engine's host calls reach DispatchSwfCallback.
+    /// </summary>
+    internal unsafe static FENNEVEL.DirectFlashMovie* ConstructFlashMovie(FENNEVEL.DirectFlashMovie* movie)
+    {
+        Module1.ConstructFlash((FENNEVEL.DirectFlash*)movie);
+        *(IntPtr*)movie = Module1.MovieTable;
+        return movie;
+    }
 }

@@ -22,12 +22,13 @@ namespace FENNEVEL.Tests
         public void RegistryHandsOutRisingIdsAndForgetsUnregisteredMovies()
         {
             FlashRoot root = new FlashRoot();
+            // A new handle comes registered with the running root.
             FlashMovieHandle first = new FlashMovieHandle();
             FlashMovieHandle second = new FlashMovieHandle();
 
-            uint id = root.RegisterMovie(first);
+            uint id = first.movieID;
             Assert.NotEqual(0u, id);
-            Assert.Equal(id + 1, root.RegisterMovie(second));
+            Assert.Equal(id + 1, second.movieID);
             Assert.Equal(id, root.RegisterMovie(first));
             Assert.Same(first, root.Get(id));
             Assert.Equal(0u, root.RegisterMovie(null));
@@ -39,7 +40,7 @@ namespace FENNEVEL.Tests
 
             // _NewID draws from the same counter, so its ids never meet a movie's.
             Assert.Equal(id + 3, root._NewID());
-            Assert.Equal(id + 4, root.RegisterMovie(new FlashMovieHandle()));
+            Assert.Equal(id + 4, new FlashMovieHandle().movieID);
             root.Shutdown();
         }
     }

@@ -173,6 +173,16 @@ namespace FENNEVEL
         public delegate bool __Delegate_PROC_SwfCallback(SwfCallbackEvent p0);
 
         /// <summary>
+        /// Makes the native movie and registers this handle with the running FlashRoot, storing the
+        /// id at offset 24 of the movie, where DispatchSwfCallback reads it.
+        /// </summary>
+        public unsafe FlashMovieHandle()
+        {
+            m_pMovie = Module1.ConstructFlashMovie((DirectFlashMovie*)Module1.@new(28u));
+            *(int*)((nint)m_pMovie + 24) = (int)FlashRoot.GetInstance().RegisterMovie(this);
+        }
+
+        /// <summary>
         /// Plays the file to its end on the calling thread; 0 whether or not it opened.
         /// </summary>
         public unsafe int Run(string sSwfFile)
