@@ -34,6 +34,10 @@ namespace FENNEVEL
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                m_flashMovie.RunEnd();
+            }
             base.Dispose(disposing);
         }
 

@@ -75,6 +75,23 @@ namespace FENNEVEL.Tests
         }
 
         [Fact]
+        public void ClosingTheFormEndsTheMovie()
+        {
+            string movie = new SwfWriter()
+                .FsCommand("wireframe", "on").ShowFrame().ShowFrame().ShowFrame()
+                .FsCommand("late", "").ShowFrame()
+                .Save(frameRate: 10);
+            HandlingForm form = new HandlingForm();
+            form.Show();
+
+            Assert.True(form.RunFlash(movie));
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => form.handled.Count > 0, 5000));
+            form.Close();
+            System.Threading.Thread.Sleep(500);
+            Assert.Equal(new[] { "wireframe" }, form.handled);
+        }
+
+        [Fact]
         public void AMissingMovieFileDoesNotOpen()
         {
             Assert.False(new DirectFlashForm().RunFlash(m_exitMovie + ".missing"));
