@@ -630,7 +630,7 @@ internal partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal unsafe static ValueType LoadObjectHandle(b.ValueHandleSlot* slot)
+    internal unsafe static object LoadObjectHandle(b.ValueHandleSlot* slot)
     {
         // A zero slot means that nothing is stored, and null is returned without touching any
         // GCHandle.
@@ -639,7 +639,7 @@ internal partial class Module1
         {
             IntPtr intPtr = new IntPtr(num);
             GCHandle gchandle = GCHandle.FromIntPtr(intPtr);
-            return (ValueType)gchandle;
+            return gchandle.Target;
         }
         return null;
     }
@@ -1031,7 +1031,7 @@ internal partial class Module1
         {
             Module1._invalid_parameter_noinfo();
         }
-        return *(int*)((nint)iterator + 4) != *(int*)((nint)_Right + 4);
+        return *(int*)((nint)iterator + 4) == *(int*)((nint)_Right + 4);
     }
 
     /// <summary>
@@ -1058,7 +1058,7 @@ internal partial class Module1
         {
             Module1._invalid_parameter_noinfo();
         }
-        return *(int*)((nint)iterator + 4) == *(int*)((nint)_Right + 4);
+        return *(int*)((nint)iterator + 4) != *(int*)((nint)_Right + 4);
     }
 
     internal unsafe static std.EmptyTag* InitEmptyTag(std.EmptyTag* tag)
