@@ -61,10 +61,10 @@ internal partial class Module1
     /// The start-up steps in order: the default domain, native start-up unless another module
     /// began it, the process and app-domain exit lists, then the unload events.
     /// </summary>
-    internal unsafe static void ke(b.LanguageSupport* support)
+    internal unsafe static void ke(CrtImplementationDetails.LanguageSupport* support)
     {
         Module1.ReportAppDomainInitFailure(support);
-        Module1.InitState = b.Progress.State.Started;
+        Module1.InitState = CrtImplementationDetails.Progress.State.Started;
         if (Module1.__native_startup_state == __enative_startup_state.__uninitialized)
         {
             Module1.el = true;
@@ -76,7 +76,7 @@ internal partial class Module1
         Module1._initatexit_app_domain();
         Module1.RegisterAtExitCallback();
         Module1.RegisterUnloadEvents(support);
-        Module1.InitState = b.Progress.State.Completed;
+        Module1.InitState = CrtImplementationDetails.Progress.State.Completed;
         Module1.ea = true;
     }
 
@@ -110,7 +110,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static bool kt()
     {
-        fixed (b.ValueHandleSlot* slot = &Module1.StateSlot)
+        fixed (CrtImplementationDetails.ValueHandleSlot* slot = &Module1.StateSlot)
         {
             return Module1.LoadObjectHandle(slot) != null;
         }
@@ -118,7 +118,7 @@ internal partial class Module1
 
     internal unsafe static void ks()
     {
-        fixed (b.ValueHandleSlot* slot = &Module1.StateSlot)
+        fixed (CrtImplementationDetails.ValueHandleSlot* slot = &Module1.StateSlot)
         {
             Module1.StoreObjectHandle(slot, new object());
         }
@@ -131,14 +131,14 @@ internal partial class Module1
     {
         if (Module1.kt())
         {
-            fixed (b.ValueHandleSlot* slot = &Module1.StateSlot)
+            fixed (CrtImplementationDetails.ValueHandleSlot* slot = &Module1.StateSlot)
             {
                 Module1.FreeGCHandleSlot((NativeHandle*)slot);
             }
         }
     }
 
-    internal unsafe static void lf(b.ValueHandleSlot* slot, object value)
+    internal unsafe static void lf(CrtImplementationDetails.ValueHandleSlot* slot, object value)
     {
         IntPtr intPtr = (IntPtr)GCHandle.Alloc(value);
         *(int*)slot = intPtr.ToInt32();

@@ -15,24 +15,24 @@ internal partial class Module1
     [FixedAddressValueType]
     internal static int ExitInvoked;
     [FixedAddressValueType]
-    internal static b.Progress.State InitState;
+    internal static CrtImplementationDetails.Progress.State InitState;
     [FixedAddressValueType]
     internal static bool ExitRegistered;
     [FixedAddressValueType]
-    internal static b.Progress.State UnloadState;
+    internal static CrtImplementationDetails.Progress.State UnloadState;
     [FixedAddressValueType]
     internal static int ShutdownRequested;
     [FixedAddressValueType]
-    internal static b.Progress.State RegistrationState;
+    internal static CrtImplementationDetails.Progress.State RegistrationState;
     [FixedAddressValueType]
-    internal static b.Progress.State AppDomainState;
+    internal static CrtImplementationDetails.Progress.State AppDomainState;
     /// <summary>
     /// Counts 4-byte entries, not bytes. It is set to 32 for a 128-byte block.
     /// </summary>
     [FixedAddressValueType]
     internal static uint __exit_list_size_app_domain;
     [FixedAddressValueType]
-    internal static b.ValueHandleSlot StateSlot;
+    internal static CrtImplementationDetails.ValueHandleSlot StateSlot;
     /// <summary>
     /// Begin and end are stored encoded and must be decoded before they are dereferenced.
     /// </summary>
@@ -359,25 +359,25 @@ internal partial class Module1
 
     internal static void ResetRegistrationState()
     {
-        Module1.RegistrationState = b.Progress.State.Uninitialized;
+        Module1.RegistrationState = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     internal static void ResetUnloadState()
     {
-        Module1.UnloadState = b.Progress.State.Uninitialized;
+        Module1.UnloadState = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     internal static void ResetAppDomainState()
     {
-        Module1.AppDomainState = b.Progress.State.Uninitialized;
+        Module1.AppDomainState = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     internal static void ResetInitState()
     {
-        Module1.InitState = b.Progress.State.Uninitialized;
+        Module1.InitState = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
-    internal unsafe static void ReportAppDomainInitFailure(b.LanguageSupport* support)
+    internal unsafe static void ReportAppDomainInitFailure(CrtImplementationDetails.LanguageSupport* support)
     {
         // The message is set before jq runs, so a failure inside jq reports this text.
         Module1.SetHandleMessage((NativeHandle*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
@@ -385,7 +385,7 @@ internal partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal unsafe static void RegisterUnloadEvents(b.LanguageSupport* support)
+    internal unsafe static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* support)
     {
         // The message is set before registration so that a failure here is reported with it.
         Module1.SetHandleMessage((NativeHandle*)support, "The C++ module failed to load during registration for the unload events.\n");
@@ -439,7 +439,7 @@ internal partial class Module1
     /// is reported together with the original exception, so neither is lost.
     /// </summary>
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), DebuggerStepThrough]
-    internal unsafe static void HandleExitFailure(b.LanguageSupport* support, Exception innerException)
+    internal unsafe static void HandleExitFailure(CrtImplementationDetails.LanguageSupport* support, Exception innerException)
     {
         try
         {
@@ -467,7 +467,7 @@ internal partial class Module1
     /// occurred.
     /// </summary>
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success), DebuggerStepThrough]
-    internal unsafe static void RunNativeInitialization(b.LanguageSupport* support)
+    internal unsafe static void RunNativeInitialization(CrtImplementationDetails.LanguageSupport* support)
     {
         bool flag = false;
         RuntimeHelpers.PrepareConstrainedRegions();
@@ -507,13 +507,13 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static b.LanguageSupport* AllocateSupportHandle(b.LanguageSupport* support)
+    internal unsafe static CrtImplementationDetails.LanguageSupport* AllocateSupportHandle(CrtImplementationDetails.LanguageSupport* support)
     {
         Module1.AllocGCHandleSlot((NativeHandle*)support);
         return support;
     }
 
-    internal unsafe static void FreeSupportHandle(b.LanguageSupport* support)
+    internal unsafe static void FreeSupportHandle(CrtImplementationDetails.LanguageSupport* support)
     {
         Module1.FreeGCHandleSlot((NativeHandle*)support);
     }
@@ -623,14 +623,14 @@ internal partial class Module1
     /// behind.
     /// </summary>
     [DebuggerStepThrough]
-    internal unsafe static void StoreObjectHandle(b.ValueHandleSlot* slot, object value)
+    internal unsafe static void StoreObjectHandle(CrtImplementationDetails.ValueHandleSlot* slot, object value)
     {
         *(int*)slot = 0;
         Module1.lf(slot, value);
     }
 
     [DebuggerStepThrough]
-    internal unsafe static object LoadObjectHandle(b.ValueHandleSlot* slot)
+    internal unsafe static object LoadObjectHandle(CrtImplementationDetails.ValueHandleSlot* slot)
     {
         // A zero slot means that nothing is stored, and null is returned without touching any
         // GCHandle.
@@ -647,7 +647,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     /// <summary>

@@ -48,7 +48,7 @@ internal enum __enative_startup_state
     __initialized
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
     /// <summary>
     /// The C++/CLI runtime's start-up details.
