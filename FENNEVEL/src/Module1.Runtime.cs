@@ -10,7 +10,7 @@ internal partial class Module1
     /// <summary>
     /// The next movie id. It starts at 0, which FlashRoot skips, so the first id handed out is 1.
     /// </summary>
-    internal static uint jc;
+    internal static uint NextMovieId;
 
     /// <summary>
     /// The reasons the native entry points were called with; uint.MaxValue while unset.
@@ -21,30 +21,30 @@ internal partial class Module1
     internal static __enative_startup_state __native_startup_state;
 
     /// <summary>Per-process start-up done.</summary>
-    internal static bool dz;
+    internal static bool PerProcessInitialized;
     /// <summary>Native start-up done.</summary>
-    internal static bool eb;
+    internal static bool NativeInitialized;
     /// <summary>Native start-up begun by this module's own initialiser, so it is also undone here.</summary>
-    internal static bool el;
+    internal static bool NativeInitializedHere;
     /// <summary>Start-up complete.</summary>
-    internal static bool ea;
+    internal static bool StartupComplete;
 
     /// <summary>
     /// How many module instances are initialised.
     /// </summary>
-    internal static int ec;
+    internal static int LoadedModuleCount;
 
     /// <summary>
     /// The process exit list: begin and end stored encoded, and its capacity in 4-byte entries.
     /// </summary>
-    internal static unsafe delegate*<void>* es;
-    internal static unsafe delegate*<void>* et;
-    internal static uint er;
+    internal static unsafe delegate*<void>* __onexitbegin_m;
+    internal static unsafe delegate*<void>* __onexitend_m;
+    internal static uint __exit_list_size;
 
     /// <summary>
     /// This module has per-process start-up (the process exit list) to run.
     /// </summary>
-    internal static bool jm()
+    internal static bool HasPerProcess()
     {
         return true;
     }
@@ -52,7 +52,7 @@ internal partial class Module1
     /// <summary>
     /// This module has native start-up to run.
     /// </summary>
-    internal static bool jn()
+    internal static bool HasNative()
     {
         return true;
     }
@@ -61,29 +61,29 @@ internal partial class Module1
     /// The start-up steps in order: the default domain, native start-up unless another module
     /// began it, the process and app-domain exit lists, then the unload events.
     /// </summary>
-    internal unsafe static void ke(CrtImplementationDetails.LanguageSupport* support)
+    internal unsafe static void InitializeModule(CrtImplementationDetails.LanguageSupport* support)
     {
-        Module1.ReportAppDomainInitFailure(support);
+        Module1.InitializeDefaultAppDomain(support);
         Module1.InitState = CrtImplementationDetails.Progress.State.Started;
         if (Module1.__native_startup_state == __enative_startup_state.__uninitialized)
         {
-            Module1.el = true;
+            Module1.NativeInitializedHere = true;
             Module1.__native_startup_state = __enative_startup_state.__initialized;
         }
-        Module1.eb = true;
+        Module1.NativeInitialized = true;
         Module1._initatexit_m();
-        Module1.dz = true;
+        Module1.PerProcessInitialized = true;
         Module1._initatexit_app_domain();
         Module1.RegisterAtExitCallback();
         Module1.RegisterUnloadEvents(support);
         Module1.InitState = CrtImplementationDetails.Progress.State.Completed;
-        Module1.ea = true;
+        Module1.StartupComplete = true;
     }
 
     /// <summary>
     /// The default domain's start-up: its per-domain state starts from the beginning.
     /// </summary>
-    internal static void jq()
+    internal static void ResetDomainState()
     {
         Module1.ResetShutdownRequested();
         Module1.ResetExitInvoked();
@@ -97,7 +97,7 @@ internal partial class Module1
     /// <summary>
     /// The default domain's clean-up, only when its start-up ran.
     /// </summary>
-    internal unsafe static void kh()
+    internal unsafe static void UninitializeDefaultDomain()
     {
         if (Module1.IsStartupComplete())
         {
@@ -108,7 +108,7 @@ internal partial class Module1
     /// <summary>
     /// Whether StateSlot holds the exit lists' lock object.
     /// </summary>
-    internal unsafe static bool kt()
+    internal unsafe static bool ExitLockExists()
     {
         fixed (CrtImplementationDetails.ValueHandleSlot* slot = &Module1.StateSlot)
         {
@@ -116,7 +116,7 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static void ks()
+    internal unsafe static void AllocateExitLock()
     {
         fixed (CrtImplementationDetails.ValueHandleSlot* slot = &Module1.StateSlot)
         {
@@ -125,11 +125,11 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Registered to run at domain exit: frees the lock object that ks stored.
+    /// Registered to run at domain exit: frees the lock object that AllocateExitLock stored.
     /// </summary>
-    internal unsafe static void kx()
+    internal unsafe static void FreeExitLock()
     {
-        if (Module1.kt())
+        if (Module1.ExitLockExists())
         {
             fixed (CrtImplementationDetails.ValueHandleSlot* slot = &Module1.StateSlot)
             {
@@ -138,25 +138,25 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static void lf(CrtImplementationDetails.ValueHandleSlot* slot, object value)
+    internal unsafe static void AllocObjectHandle(CrtImplementationDetails.ValueHandleSlot* slot, object value)
     {
         IntPtr intPtr = (IntPtr)GCHandle.Alloc(value);
         *(int*)slot = intPtr.ToInt32();
     }
 
-    internal static void nc()
+    internal static void ThrowVectorTooLong()
     {
         throw new InvalidOperationException("vector<T> too long");
     }
 
-    internal unsafe static std.CppCopyable* ne(std.CppPlaceholder* allocator, uint count)
+    internal unsafe static std.CppCopyable* AllocateElements(std.CppPlaceholder* allocator, uint count)
     {
         return (std.CppCopyable*)Module1.@new(count * 28U);
     }
 
     internal unsafe static void _exit_callback()
     {
-        Module1.RunExitList(ref Module1.es, ref Module1.et);
+        Module1.RunExitList(ref Module1.__onexitbegin_m, ref Module1.__onexitend_m);
     }
 
     internal unsafe static void _app_exit_callback()

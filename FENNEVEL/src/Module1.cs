@@ -294,7 +294,7 @@ internal partial class Module1
     [DllImport("FlashEngine", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern unsafe FENNEVEL.DirectFlashApp* ConstructFlashApp(FENNEVEL.DirectFlashApp* p0);
 
-    internal static bool IsNativeDllMainUnset()
+    internal static bool IsNativeDllMainSet()
     {
         // True whenever the reason differs from uint.MaxValue.
         return (Module1.__native_dllmain_reason != uint.MaxValue) ? true : false;
@@ -312,7 +312,7 @@ internal partial class Module1
         return Module1.__native_dllmain_reason == 0U;
     }
 
-    internal static bool IsVcclritUnset()
+    internal static bool IsVcclritSet()
     {
         return Module1.__native_vcclrit_reason != uint.MaxValue;
     }
@@ -332,14 +332,14 @@ internal partial class Module1
 
     internal static bool CanRunExitCallbacks()
     {
-        // Exit callbacks may run when jm holds and dz is clear, or when jn holds, eb is clear, and
-        // native startup has not begun.
-        return (jm() && !Module1.dz) || (jn() && !Module1.eb && Module1.__native_startup_state == __enative_startup_state.__uninitialized);
+        // Exit callbacks may run when HasPerProcess holds and PerProcessInitialized is clear, or
+        // when HasNative holds, NativeInitialized is clear, and native startup has not begun.
+        return (HasPerProcess() && !Module1.PerProcessInitialized) || (HasNative() && !Module1.NativeInitialized && Module1.__native_startup_state == __enative_startup_state.__uninitialized);
     }
 
     internal static bool IsStartupComplete()
     {
-        return Module1.ea;
+        return Module1.StartupComplete;
     }
 
     internal static void ResetShutdownRequested()
@@ -377,11 +377,11 @@ internal partial class Module1
         Module1.InitState = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
-    internal unsafe static void ReportAppDomainInitFailure(CrtImplementationDetails.LanguageSupport* support)
+    internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support)
     {
-        // The message is set before jq runs, so a failure inside jq reports this text.
+        // The message is set before ResetDomainState runs, so a failure inside it reports this text.
         Module1.SetHandleMessage((NativeHandle*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        Module1.jq();
+        Module1.ResetDomainState();
     }
 
     [DebuggerStepThrough]
@@ -399,20 +399,20 @@ internal partial class Module1
 
     /// <summary>
     /// Runs the module exit callback and clears the started flags. Native runtime teardown through
-    /// _cexit happens only when el is set, after which the native startup state returns to
+    /// _cexit happens only when NativeInitializedHere is set, after which the native startup state returns to
     /// uninitialized so it can start again.
     /// </summary>
     internal unsafe static int RunExitCleanup(void* cookie)
     {
         Module1._exit_callback();
-        Module1.dz = false;
-        if (Module1.el)
+        Module1.PerProcessInitialized = false;
+        if (Module1.NativeInitializedHere)
         {
             Module1._cexit();
             Module1.__native_startup_state = __enative_startup_state.__uninitialized;
-            Module1.el = false;
+            Module1.NativeInitializedHere = false;
         }
-        Module1.eb = false;
+        Module1.NativeInitialized = false;
         return 0;
     }
 
@@ -423,13 +423,13 @@ internal partial class Module1
         // requested. The exchange on ExitInvoked makes a second unload notification a no-op.
         if (Module1.ShutdownRequested != 0 && Interlocked.Exchange(ref Module1.ExitInvoked, 1) == 0)
         {
-            // ec counts loaded module instances. Only the caller that brings it to 0 runs kh,
-            // after its own exit callback.
-            int num = Interlocked.Decrement(ref Module1.ec);
+            // LoadedModuleCount counts loaded module instances. Only the caller that brings it to 0
+            // runs UninitializeDefaultDomain, after its own exit callback.
+            int num = Interlocked.Decrement(ref Module1.LoadedModuleCount);
             Module1._app_exit_callback();
             if (num == 0)
             {
-                Module1.kh();
+                Module1.UninitializeDefaultDomain();
             }
         }
     }
@@ -443,11 +443,11 @@ internal partial class Module1
     {
         try
         {
-            bool flag = Interlocked.Decrement(ref Module1.ec) == 0;
+            bool flag = Interlocked.Decrement(ref Module1.LoadedModuleCount) == 0;
             Module1.InvokeAppExitCallback();
             if (flag)
             {
-                Module1.kh();
+                Module1.UninitializeDefaultDomain();
             }
         }
         catch (Exception e)
@@ -482,10 +482,10 @@ internal partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref Module1.ec);
+                Interlocked.Increment(ref Module1.LoadedModuleCount);
                 flag = true;
             }
-            Module1.ke(support);
+            Module1.InitializeModule(support);
         }
         catch (Exception ex2)
         {
@@ -564,19 +564,19 @@ internal partial class Module1
 
     internal unsafe static void RegisterAtExitCallback()
     {
-        Module1._atexit_m_appdomain((delegate*<void>)(&Module1.kx));
+        Module1._atexit_m_appdomain((delegate*<void>)(&Module1.FreeExitLock));
     }
 
     [DebuggerStepThrough]
     internal static bool EnsureAtExitTable()
     {
-        // ks is called only when kt reports that the table is not ready, and kt is asked again so
-        // the caller sees the real outcome.
-        if (!Module1.kt())
+        // AllocateExitLock is called only when ExitLockExists reports that the table is not ready,
+        // and ExitLockExists is asked again so the caller sees the real outcome.
+        if (!Module1.ExitLockExists())
         {
-            Module1.ks();
+            Module1.AllocateExitLock();
         }
-        return Module1.kt();
+        return Module1.ExitLockExists();
     }
 
     /// <summary>
@@ -592,9 +592,9 @@ internal partial class Module1
         if (flag)
         {
             IntPtr intPtr = Marshal.AllocHGlobal(128);
-            Module1.es = (delegate*<void>*)Module1._encode_pointer(intPtr.ToPointer());
-            Module1.et = Module1.es;
-            Module1.er = 32U;
+            Module1.__onexitbegin_m = (delegate*<void>*)Module1._encode_pointer(intPtr.ToPointer());
+            Module1.__onexitend_m = Module1.__onexitbegin_m;
+            Module1.__exit_list_size = 32U;
             result = 1;
         }
         return result;
@@ -619,14 +619,14 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Zeroes the slot before lf writes it, so a failing lf never leaves an old handle value
-    /// behind.
+    /// Zeroes the slot before AllocObjectHandle writes it, so a failing AllocObjectHandle never
+    /// leaves an old handle value behind.
     /// </summary>
     [DebuggerStepThrough]
     internal unsafe static void StoreObjectHandle(CrtImplementationDetails.ValueHandleSlot* slot, object value)
     {
         *(int*)slot = 0;
-        Module1.lf(slot, value);
+        Module1.AllocObjectHandle(slot, value);
     }
 
     [DebuggerStepThrough]
@@ -839,7 +839,7 @@ internal partial class Module1
     /// <summary>
     /// Sets up empty storage for _Capacity elements. A vector's three words at offsets 4, 8 and 12
     /// hold first, last and end-of-storage, and all three are cleared before anything else. This
-    /// leaves the vector empty and consistent even when the method returns false or ne fails.
+    /// leaves the vector empty and consistent even when the method returns false or AllocateElements fails.
     /// </summary>
     internal unsafe static bool AllocateVector(std.NativeVector* vector, uint _Capacity)
     {
@@ -852,12 +852,12 @@ internal partial class Module1
             return false;
         }
         // 153391689 is the largest count whose byte size, count * 28, fits in 32 bits: 153391689 *
-        // 28 = 4294967292. Larger requests go to nc instead of wrapping the size.
+        // 28 = 4294967292. Larger requests go to ThrowVectorTooLong instead of wrapping the size.
         if (153391689U < _Capacity)
         {
-            Module1.nc();
+            Module1.ThrowVectorTooLong();
         }
-        std.CppCopyable* value = Module1.ne((std.CppPlaceholder*)vector, _Capacity);
+        std.CppCopyable* value = Module1.AllocateElements((std.CppPlaceholder*)vector, _Capacity);
         *(int*)((nint)vector + 4) = (int)value;
         *(int*)((nint)vector + 8) = (int)value;
         *(int*)((nint)vector + 12) = (int)((int)_Capacity * 28 + (nint)value);

@@ -69,10 +69,10 @@ namespace FENNEVEL
 
             // Skips 0 after the counter wraps, since 0 is the unregistered marker; after a wrap,
             // Add throws if the reused ID is still in the map.
-            if (Module1.jc == 0)
-                Module1.jc = 1;
-            uint newID = Module1.jc;
-            ++Module1.jc;
+            if (Module1.NextMovieId == 0)
+                Module1.NextMovieId = 1;
+            uint newID = Module1.NextMovieId;
+            ++Module1.NextMovieId;
             pMovie.movieID = newID;
             m_mpMovies.Add(pMovie.movieID, pMovie);
             
@@ -116,10 +116,10 @@ namespace FENNEVEL
         /// </summary>
         public uint _NewID()
         {
-            if (Module1.jc == 0)
-                Module1.jc = 1;
-            uint newID = Module1.jc;
-            ++Module1.jc;
+            if (Module1.NextMovieId == 0)
+                Module1.NextMovieId = 1;
+            uint newID = Module1.NextMovieId;
+            ++Module1.NextMovieId;
             return newID;
         }
 
