@@ -201,22 +201,22 @@ internal partial class Module1
     public static extern unsafe FENNEVEL.DirectFlash* ConstructFlash(FENNEVEL.DirectFlash* p0);
 
     [DllImport("FlashEngine", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe uint GetMovieId(FENNEVEL.DirectFlash* p0);
+    public static extern unsafe uint GetRunTimerDelay(FENNEVEL.DirectFlash* p0);
 
     [DllImport("FlashEngine", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe void SetMovieId(FENNEVEL.DirectFlash* p0, uint p1);
+    public static extern unsafe void SetRunTimerDelay(FENNEVEL.DirectFlash* p0, uint p1);
 
     [DllImport("FlashEngine", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern unsafe void SetParentWindow(FENNEVEL.DirectFlash* p0, WindowHandle* p1);
 
     [DllImport("FlashEngine", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe void SetFirstFlag(FENNEVEL.DirectFlash* p0, [MarshalAs(UnmanagedType.U1)] bool p1);
+    public static extern unsafe void SetSupportDropFile(FENNEVEL.DirectFlash* p0, [MarshalAs(UnmanagedType.U1)] bool p1);
 
     [DllImport("FlashEngine", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe void SetSecondFlag(FENNEVEL.DirectFlash* p0, [MarshalAs(UnmanagedType.U1)] bool p1);
+    public static extern unsafe void SetRunFlashOnPaint(FENNEVEL.DirectFlash* p0, [MarshalAs(UnmanagedType.U1)] bool p1);
 
     [DllImport("FlashEngine", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern unsafe void SetThirdFlag(FENNEVEL.DirectFlash* p0, [MarshalAs(UnmanagedType.U1)] bool p1);
+    public static extern unsafe void SetAutoFitSize(FENNEVEL.DirectFlash* p0, [MarshalAs(UnmanagedType.U1)] bool p1);
 
     [DllImport("FlashEngine", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern unsafe std.CppCopyable* ConstructString(std.CppCopyable* p0);

@@ -182,12 +182,12 @@ void OnFlashCallback(DirectFlash *movie, const char *name, FlashArgumentList *ar
         CloseMovie(movie);
 }
 
-unsigned GetMovieId(DirectFlash *movie)
+unsigned GetRunTimerDelay(DirectFlash *movie)
 {
     return movie->movie->delay;
 }
 
-void SetMovieId(DirectFlash *movie, unsigned delay)
+void SetRunTimerDelay(DirectFlash *movie, unsigned delay)
 {
     movie->movie->delay = delay;
 }
@@ -197,17 +197,17 @@ void SetParentWindow(DirectFlash *movie, void *window)
     movie->movie->parent_window = window;
 }
 
-void SetFirstFlag(DirectFlash *movie, bool drop_files)
+void SetSupportDropFile(DirectFlash *movie, bool drop_files)
 {
     movie->movie->drop_files = drop_files;
 }
 
-void SetSecondFlag(DirectFlash *movie, bool run_on_paint)
+void SetRunFlashOnPaint(DirectFlash *movie, bool run_on_paint)
 {
     movie->movie->run_on_paint = run_on_paint;
 }
 
-void SetThirdFlag(DirectFlash *movie, bool fit_size)
+void SetAutoFitSize(DirectFlash *movie, bool fit_size)
 {
     movie->movie->fit_size = fit_size;
 }

@@ -245,15 +245,15 @@ namespace FENNEVEL
         }
 
         public uint movieID { get { return m_dwMovieID; } set { m_dwMovieID = value; } }
-        public unsafe int runTimerDelay { get { return (int)Module1.GetMovieId((DirectFlash*)m_pMovie); } set { Module1.SetMovieId((DirectFlash*)m_pMovie, (uint)value); } }
-        public unsafe bool autoFitSize { set { Module1.SetThirdFlag((DirectFlash*)m_pMovie, value); } }
-        public unsafe bool supportDropFile { set { Module1.SetFirstFlag((DirectFlash*)m_pMovie, value); } }
+        public unsafe int runTimerDelay { get { return (int)Module1.GetRunTimerDelay((DirectFlash*)m_pMovie); } set { Module1.SetRunTimerDelay((DirectFlash*)m_pMovie, (uint)value); } }
+        public unsafe bool autoFitSize { set { Module1.SetAutoFitSize((DirectFlash*)m_pMovie, value); } }
+        public unsafe bool supportDropFile { set { Module1.SetSupportDropFile((DirectFlash*)m_pMovie, value); } }
         /// <summary>
         /// ToInt32 throws on a 64-bit handle value too large for 32 bits, so this only works for
         /// handles that fit.
         /// </summary>
         public unsafe IntPtr wndToAttached { set { Module1.SetParentWindow((DirectFlash*)m_pMovie, (WindowHandle*)value.ToInt32()); } }
-        public unsafe bool runFlashOnPaint { set { Module1.SetSecondFlag((DirectFlash*)m_pMovie, value); } }
+        public unsafe bool runFlashOnPaint { set { Module1.SetRunFlashOnPaint((DirectFlash*)m_pMovie, value); } }
 
         public unsafe DirectFlashMovie* flashEntry { get { return m_pMovie; } }
 
