@@ -297,7 +297,7 @@ internal partial class Module1
     internal static bool IsNativeDllMainSet()
     {
         // True whenever the reason differs from uint.MaxValue.
-        return (Module1.__native_dllmain_reason != uint.MaxValue) ? true : false;
+        return Module1.__native_dllmain_reason != uint.MaxValue;
     }
 
     internal static bool IsDllProcessAttach()
@@ -503,7 +503,7 @@ internal partial class Module1
             {
                 Module1.HandleExitFailure(support, null);
             }
-            Module1.ThrowLoadFailure(Module1.GetHandleMessage((NativeHandle*)support), (Exception)null);
+            Module1.ThrowLoadFailure(Module1.GetHandleMessage((NativeHandle*)support), null);
         }
     }
 
@@ -587,7 +587,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_m()
     {
-        bool flag = Module1.EnsureAtExitTable() == true;
+        bool flag = Module1.EnsureAtExitTable();
         int result = 0;
         if (flag)
         {
@@ -607,7 +607,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool flag = Module1.EnsureAtExitTable() == true;
+        bool flag = Module1.EnsureAtExitTable();
         if (flag)
         {
             IntPtr intPtr = Marshal.AllocHGlobal(128);
@@ -689,8 +689,7 @@ internal partial class Module1
         IntPtr intPtr = Marshal.StringToHGlobalAnsi(managedStr);
         sbyte* ptr = (sbyte*)intPtr.ToPointer();
         Module1.AssignString(sText, ptr);
-        nint intPtr2 = new IntPtr((void*)ptr);
-        Marshal.FreeHGlobal(intPtr2);
+        Marshal.FreeHGlobal(intPtr);
     }
 
     /// <summary>
@@ -699,9 +698,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static string GetStdString(std.CppCopyable* sText)
     {
-        sbyte* ptr = Module1.GetStringChars(sText);
-        nint intPtr = new IntPtr((void*)ptr);
-        return Marshal.PtrToStringAnsi(intPtr);
+        return Marshal.PtrToStringAnsi((IntPtr)Module1.GetStringChars(sText));
     }
 
     /// <summary>

@@ -128,9 +128,9 @@ namespace FENNEVEL
             if (null != m_mpMovies)
             {
                 FlashMovieHandle item;
-                foreach (KeyValuePair<uint, FlashMovieHandle> mp_Movy in m_mpMovies)
+                foreach (KeyValuePair<uint, FlashMovieHandle> entry in m_mpMovies)
                 {
-                    item = mp_Movy.Value;
+                    item = entry.Value;
                     if (null != item)
                     {
                         item.RunEnd();
