@@ -1,7 +1,7 @@
 /*
  * FlashEngine.c: a plain stand-in for the native Flash engine that FENNEVEL's Module1 calls
  * through DllImport("FlashEngine"). It is not the real engine and not a renderer: it draws
- * nothing. It exports only what the library's jobs reach: the heap behind Module1.@new and
+ * nothing. It exports only what the library calls: the heap behind Module1.@new and
  * Module1.delete, the engine app that FlashRoot starts and stops, and movies: it reads a SWF file
  * (plain, or compressed with zlib), runs its frames at the movie's frame rate, and hands the host
  * calls found in its DoAction tags (fscommand and ExternalInterface.call) to the movie's table of
